@@ -4,10 +4,6 @@ using System.Collections;
 using App.Data;
 using System.Collections.Generic;
 using Unity.Components.Logs;
-using Unity.Components.Storing;
-using Unity.Components.Remoting;
-using Unity.Components.ServerData;
-using Unity.Components.Global;
 
 /// <summary>
 /// Root component. It binds its scene objects and then initialises the battle controller.
@@ -19,6 +15,12 @@ public class Controller:ActiveComponent
 
     [SceneBind(true)]
     BattleController _battle;
+
+    void Awake()
+    {
+        Init();
+        Run();
+    }
 
     protected override void OnInit()
     {

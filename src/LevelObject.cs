@@ -1,6 +1,7 @@
 using UnityEngine;
 using App.Data;
 
+[RequireComponent(typeof(SpriteRenderer), typeof(BoxCollider2D))]
 public class LevelObject:MonoBehaviour
 {
     public GameObject DeathFX;

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Animator))]
+public class StaticLevelObject:LevelObject
+{
+    public void Fight()
+    {
+        GetComponent<Animator>().Play("fight");
+    }
+}
