@@ -7,20 +7,20 @@ using UnityEngine;
 /// </summary>
 public class ActiveComponent:MonoBehaviour
 {
-    static StaticData _loadedStaticData;
-    static BattleModel _battleModel;
-    static View _battleView;
+	static StaticData _loadedStaticData;
+	static BattleModel _battleModel;
+	static View _battleView;
 
-    protected static StaticData _staticData => _loadedStaticData ??= StaticData.Load();
-    protected static BattleModel _model => _battleModel ??= new BattleModel();
-    protected static View _view => _battleView ??= new View(_model);
+	protected static StaticData _staticData => _loadedStaticData ??= StaticData.Load();
+	protected static BattleModel _model => _battleModel ??= new BattleModel();
+	protected static View _view => _battleView ??= new View(_model);
 
-    public void Init()
-    {
-        OnInit();
-    }
+	public void Init()
+	{
+		OnInit();
+	}
 
-    protected virtual void OnInit()
-    {
-    }
+	protected virtual void OnInit()
+	{
+	}
 }

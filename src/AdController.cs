@@ -2,9 +2,9 @@ using UnityEngine.Advertisements;
 
 public static class AdController
 {
-    public static void ShowAdIfReady(bool rewarded)
-    {
-        var placement = rewarded ? "rewardedVideo" : "video";
-        if (Advertisement.IsReady(placement)) Advertisement.Show(placement);
-    }
+	public static void ShowAdIfReady(bool rewarded)
+	{
+		var placement = rewarded ? "rewardedVideo" : "video";
+		if (Advertisement.IsReady(placement)) Advertisement.Show(placement);
+	}
 }

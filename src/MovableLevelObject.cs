@@ -6,22 +6,22 @@ using UnityEngine;
 /// </summary>
 public class MovableLevelObject:LevelObject
 {
-    public static bool IsFreezed = true;
+	public static bool IsFreezed = true;
 
-    [HideInInspector]
-    public float Speed;
+	[HideInInspector]
+	public float Speed;
 
-    [HideInInspector]
-    public Boss Boss;
+	[HideInInspector]
+	public Boss Boss;
 
-    public Mob GetMobData()
-    {
-        return Data as Mob;
-    }
+	public Mob GetMobData()
+	{
+		return Data as Mob;
+	}
 
-    void Update()
-    {
-        if (IsFreezed) return;
-        transform.position -= new Vector3(0, Speed * Time.deltaTime, 0);
-    }
+	void Update()
+	{
+		if (IsFreezed) return;
+		transform.position -= new Vector3(0, Speed * Time.deltaTime, 0);
+	}
 }

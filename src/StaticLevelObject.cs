@@ -3,8 +3,8 @@ using UnityEngine;
 [RequireComponent(typeof(Animator))]
 public class StaticLevelObject:LevelObject
 {
-    public void Fight()
-    {
-        GetComponent<Animator>().Play("fight");
-    }
+	public void Fight()
+	{
+		GetComponent<Animator>().Play("fight");
+	}
 }
