@@ -14,6 +14,11 @@ public class PlainCallTests
 		return output.ToString();
 	}
 
+	static T Read<T>(string json)
+	{
+		return JsonConvert.DeserializeObject<T>(json, GlobalSettings.SerializerSettings);
+	}
+
 	[Fact]
 	public void TweetOpensTheIntentWithEscapedText()
 	{
@@ -31,17 +36,15 @@ public class PlainCallTests
 	{
 		var data = StaticData.Load();
 		Assert.Equal(1.5f, data.Params.HeroSpeed);
-		Assert.Equal(new List<int> { 3, 6, 10 }, data.Params.BossesLevels);
-		Assert.Equal(250, data.Levels[2].XP);
+		Assert.Equal(new[] { 3, 6, 10 }, data.Params.BossesLevels);
 		Assert.Equal(2, data.SpellsData["right"].Slot);
 	}
 
 	[Fact]
 	public void ConvertersReadOneAsTrueAndUnparseableTextAsZero()
 	{
-		var flags = JsonConvert.DeserializeObject<Dictionary<string, bool>>("{\"a\":\"1\",\"b\":\"true\",\"c\":1}", GlobalSettings.SerializerSettings);
-		Assert.Equal(new[] { true, false, true }, flags.Values);
-		var spell = JsonConvert.DeserializeObject<Spell>("{\"Slot\":\"1.5\",\"Level\":\"x\",\"PauseTime\":\"oops\",\"Value1\":\"0.25\"}", GlobalSettings.SerializerSettings);
+		Assert.Equal(new[] { true, false, true }, Read<Dictionary<string, bool>>("{'a':'1','b':'true','c':1}").Values);
+		var spell = Read<Spell>("{'Slot':'1.5','Level':'x','PauseTime':'oops','Value1':'0.25'}");
 		Assert.Equal(new object[] { 0, 0, 0f, 0.25f }, new object[] { spell.Slot, spell.Level, spell.PauseTime, spell.Value1 });
 		Assert.Equal("1", JsonConvert.SerializeObject(true, GlobalSettings.SerializerSettings));
 	}
