@@ -22,7 +22,7 @@ public class PlainCallTests
 	[Fact]
 	public void TweetOpensTheIntentWithEscapedText()
 	{
-		Assert.Equal("open http://twitter.com/intent/tweet?text=Hey%20%40LPSimulator%20%26%20you\n", Printed(() => Controller.Tweet("Hey @LPSimulator & you")));
+		Assert.Equal("open http://twitter.com/intent/tweet?text=Hey%20%40you%20%26%20me\n", Printed(() => Controller.Tweet("Hey @you & me")));
 	}
 
 	[Fact]
