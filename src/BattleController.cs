@@ -395,8 +395,6 @@ public class BattleController:ActiveComponent
 			DisableSpells();
 			Hero.Dead();
 
-			if (killer != null) SpawnGrave();
-
 			StartCoroutine(OnLevelOver(false));
 		}
 	}

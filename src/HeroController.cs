@@ -45,11 +45,11 @@ public class HeroController:ActiveComponent
 	}
 
 	/// <summary>
-	/// Leaving a trigger runs the same handling as entering it.
+	/// Leaving a trigger runs the same handling as entering it, unless a fight turned a collider off.
 	/// </summary>
 	void OnTriggerExit2D(Collider2D other)
 	{
-		OnTriggerEnter2D(other);
+		if (other.enabled && _collider.enabled) OnTriggerEnter2D(other);
 	}
 
     /// <summary>
