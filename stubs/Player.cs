@@ -20,12 +20,6 @@ public static class Player
 		foreach (var b in behaviours) if (_awoken.Add(b)) Send(b, "Awake");
 		foreach (var b in behaviours) if (b != null && b.enabled && _started.Add(b)) Send(b, "Start");
 
-		foreach (var pair in _touching.Where(p => !p.Item1.enabled || !p.Item2.enabled).ToList())
-		{
-			_touching.Remove(pair);
-			Tell(pair.Item1, "OnTriggerExit2D", pair.Item2);
-			Tell(pair.Item2, "OnTriggerExit2D", pair.Item1);
-		}
 		var colliders = Live<BoxCollider2D>().Where(c => c.enabled).ToList();
 		_touching.RemoveWhere(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2));
 		for (var i = 0; i < colliders.Count; i++)

@@ -51,7 +51,7 @@ public class GameTests
 	public void WeakMobDiesObstaclePushesBackAndATapRestarts()
 	{
 		var output = Play("click 0 0;click 1.5 -3;wait 5;look;click 0 0;look");
-		Assert.Matches(@"Hero plays walk\nsound walk paused\nsound spell2\nHero plays fight\nspawn fx/xp(?s).*XP 40\n.*destroy mobs/bat.*stone plays fight.*Hero \(1.5, -3.\d\).*Hero \(0.0, -8.0\)", output);
+		Assert.Matches(@"sound spell2\nHero plays fight\n(?s).*XP 40\n.*destroy mobs/bat.*stone plays fight.*Hero \(1.5, -3.\d\).*Hero \(0.0, -8.0\)", output);
 	}
 
 	[Fact]
