@@ -72,7 +72,7 @@ while ((line = Console.ReadLine()) != null)
 				else Console.WriteLine(words[1] + " is hidden or not interactable");
 				break;
 			case "wait":
-				frames = Math.Max(1, (int)Math.Round(Number(words[1]) * 30));
+				frames = Math.Max(1, (int)Math.Round(Number(words[1]) / Time.deltaTime));
 				break;
 			case "look":
 				foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())

@@ -414,7 +414,7 @@ public class BattleController:ActiveComponent
         Sound.PlayUI("death2");
         if (_graveBase == null) _graveBase = new GameObject("[graves]");
 		var prefab = Resources.Load<GameObject>("grave");
-		var grave = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+		var grave = Instantiate(prefab, pos, Quaternion.identity);
 		if (!isTemp) grave.transform.parent = _graveBase.transform;
 		else grave.transform.parent = _tempBase.transform;
 	}
